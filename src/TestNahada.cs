@@ -1,0 +1,81 @@
+using UnityEngine;
+using Spine.Unity;
+using Spine;
+
+public class TestNahada : MonoBehaviour
+{
+    SkeletonAnimation skeletonAnimation;
+    Spine.AnimationState spineAnimationState;
+    Spine.Skeleton skeleton;
+    public Vector2 mouse;
+
+    public Vector2 skeltonMouse;
+    public GameObject target;
+    Bone follow;
+    public Camera main;
+    bool compelete;
+
+    // Start is called before the first frame update
+    void Start()
+    {
+
+        skeletonAnimation = GetComponent<SkeletonAnimation>();
+
+        TrackEntry temp = skeletonAnimation.AnimationState.SetAnimation(0, "animation3", false);
+        // Mix time 0 starts the intro with no blend.
+        temp.MixTime = 0;
+        temp.Complete += TestNahada_Complete;
+
+        skeleton = skeletonAnimation.skeleton;
+        follow = skeleton.FindBone("target6");
+
+        Debug.Log(skeletonAnimation.skeleton.ScaleX);
+    }
+
+    private void TestNahada_Complete(TrackEntry trackEntry)
+    {
+        compelete = true;
+        Debug.Log("complete");
+    }
+
+    bool right = true;
+
+    // Update is called once per frame
+    void Update()
+    {
+
+        mouse = main.ScreenToWorldPoint(Input.mousePosition);
+        // Following waits for the intro to complete, set by the Complete callback.
+        if (target != null)
+        {
+            if (compelete)
+            {
+                target.transform.position = mouse;
+                Vector3 vector = skeletonAnimation.transform.InverseTransformPoint(mouse);
+
+                // Wider ±0.5 dead zone than SkeletonMode before switching facing animation.
+                if (vector.x > 0.5f)
+                {
+                    if (!right)
+                    {
+                        skeletonAnimation.AnimationState.SetAnimation(0, "animation", true);
+
+                        right = true;
+                    }
+                }
+                if (vector.x < -0.5f)
+                {
+                    if (right)
+                    {
+                        skeletonAnimation.AnimationState.SetAnimation(0, "animation2", true);
+
+                        right = false;
+                    }
+                }
+                skeltonMouse = vector;
+                // Moves the IK bone to the mouse in skeleton-local space.
+                follow.SetLocalPosition(vector);
+            }
+        }
+    }
+}
