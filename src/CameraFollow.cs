@@ -28,15 +28,13 @@ public class CameraFollow : MonoBehaviour
         {
             off = off.normalized * maxLenth;
         }
-        // Any offset shorter than 1 is rescaled to length 0.8; the 0.3 check below then only
-        // catches a zero offset.
-        if (off.magnitude < 1f)
-        {
-            off = off.normalized * 0.8f;
-        }
         if(off.magnitude < 0.3f)
         {
             off = Vector2.zero;
+        }
+        if (off.magnitude < 1f)
+        {
+            off = off.normalized * 0.8f;
         }
         Vector2 move = off / maxLenth * maxSpeed * Time.deltaTime;
         Vector2 posmoved = poss + move;
