@@ -216,7 +216,7 @@ public class GameTests
     {
         PlayerController player = Player();
         Skeleton skeleton = player.mode.GetComponent<SkeletonAnimation>().skeleton;
-        Aim(2, 0);
+        Aim(2, 1);
         Engine.Step();
         Assert.True(player.mode.ready);
         Assert.Equal(0, skeleton.FindSlot("道具").A);
@@ -224,9 +224,9 @@ public class GameTests
         Run(10);
         Vector2 hammer = player.hammer.target.position;
         Assert.Equal("animation", player.mode.GetComponent<SkeletonAnimation>().AnimationState.GetCurrent(0).ToString());
-        Assert.Equal(hammer.x, skeleton.FindBone("target6").X);
-        Assert.Equal(hammer.x * 2, player.mode.hander.sRender.size.x, 4);
-        Assert.Equal(1, (player.mode.hander.transform.rotation * new Vector3(1, 0, 0)).x, 4);
+        Assert.Equal(hammer.y, skeleton.FindBone("target6").Y);
+        Assert.Equal(hammer.magnitude * 2, player.mode.hander.sRender.size.x, 4);
+        Assert.Equal(hammer.normalized.y, (player.mode.hander.transform.rotation * new Vector3(1, 0, 0)).y, 4);
     }
 
     [Fact]
