@@ -64,8 +64,8 @@ public class CameraFollow : MonoBehaviour
     {
         float height = transform.position.y + offetHigh;
         float width = transform.position.x + offsetWidth;
-        float high = height * -speedHorizontal;
-        float hori = width * -speedVertical;
+        float high = height * -speedVertical;
+        float hori = width * -speedHorizontal;
         if(hori < leftBorder)
         {
             hori = leftBorder;

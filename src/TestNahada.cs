@@ -25,6 +25,8 @@ public class TestNahada : MonoBehaviour
         // Mix time 0 starts the intro with no blend.
         temp.MixTime = 0;
         temp.Complete += TestNahada_Complete;
+        // The right-facing loop follows the intro, as right starts true.
+        skeletonAnimation.AnimationState.AddAnimation(0, "animation", true, 0f);
 
         skeleton = skeletonAnimation.skeleton;
         follow = skeleton.FindBone("target6");

@@ -268,8 +268,8 @@ public class GameTests
         Assert.Equal(new Vector3(1, 2, -10), follow.transform.position);
         Engine.Step();
         Assert.Equal(new Vector3(1, 2, -10), follow.transform.position);
-        Assert.Equal(-0.5f, follow.bg.localPosition.x, 4);
-        Assert.Equal(-0.2f, follow.bg.localPosition.y, 4);
+        Assert.Equal(-0.1f, follow.bg.localPosition.x, 4);
+        Assert.Equal(-1f, follow.bg.localPosition.y, 4);
     }
 
     [Theory]
@@ -339,10 +339,10 @@ public class GameTests
         TestNahada test = skeleton.gameObject.AddComponent<TestNahada>();
         test.main = Add<Camera>("camera");
         test.target = new GameObject("target");
-        Aim(-0.3f, 1);
+        Aim(1, 1);
         Engine.Step();
-        Assert.Equal(new Vector3(-0.3f, 1, 0), test.target.transform.position);
-        Assert.Equal("animation3", skeleton.AnimationState.GetCurrent(0).ToString());
+        Assert.Equal(new Vector3(1, 1, 0), test.target.transform.position);
+        Assert.Equal("animation", skeleton.AnimationState.GetCurrent(0).ToString());
         Aim(-1, 1);
         Engine.Step();
         Assert.Equal("animation2", skeleton.AnimationState.GetCurrent(0).ToString());
