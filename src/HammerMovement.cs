@@ -10,7 +10,7 @@ public class HammerMovement : MonoBehaviour
     /// <summary>
     /// Previous input, used to measure how fast the mouse moved this physics step.
     /// </summary>
-    Vector2 inpuPosPrecious;
+    Vector2 inputPosPrevious;
     public ContactFilter2D filter2D;
     public ContactFilter2D filter2DAll;
     public int count1;
@@ -44,7 +44,7 @@ public class HammerMovement : MonoBehaviour
         {
             activehammer = true;
         }
-        inpuPosPrecious = inputPos;
+        inputPosPrevious = inputPos;
         inputPos = pos;
     }
 
@@ -53,7 +53,7 @@ public class HammerMovement : MonoBehaviour
         Vector2 bodyPos = body.position;
         Vector2 targetPos = target.position;
         Vector2 offsetInput = inputPos - bodyPos;
-        Vector2 offsetInputPosition = inputPos - inpuPosPrecious; 
+        Vector2 offsetInputPosition = inputPos - inputPosPrevious; 
         // Keeps the hammer goal within maxLenth of the body.
         if(offsetInput.magnitude > maxLenth )
         {
@@ -61,11 +61,11 @@ public class HammerMovement : MonoBehaviour
         }
         Vector2 posTobe = offsetInput + bodyPos;
         Vector2 posTobeLerp = Vector2.Lerp(targetPos, posTobe, 0.5f);
-        Vector2 posOffect = posTobeLerp - targetPos;
+        Vector2 lerpOffset = posTobeLerp - targetPos;
         // Caps hammer travel per step at tatgetMaxSpeed times the fixed step.
-        if (posOffect.magnitude > tatgetMaxSpeed * Time.fixedDeltaTime)
+        if (lerpOffset.magnitude > tatgetMaxSpeed * Time.fixedDeltaTime)
         {
-            posTobeLerp = targetPos + posOffect.normalized * tatgetMaxSpeed * Time.fixedDeltaTime;
+            posTobeLerp = targetPos + lerpOffset.normalized * tatgetMaxSpeed * Time.fixedDeltaTime;
         }
         Collider2D[] results = new Collider2D[5];
         int contactCount = target.OverlapCollider(filter2D, results);
@@ -144,11 +144,10 @@ public class HammerMovement : MonoBehaviour
         Vector2 pos = rigidbody2.position;
         Vector2 vec = rigidbody2.velocity;
         Vector2 offset = to - pos;
-        float fixedDeltaTime = Time.fixedDeltaTime;
-        Vector2 resistFoce = -vec * resistance;
-        if(resistFoce.magnitude < 1)
+        Vector2 resistForce = -vec * resistance;
+        if(resistForce.magnitude < 1)
         {
-            resistFoce = resistFoce.normalized * 1;
+            resistForce = resistForce.normalized * 1;
         }
         // Force scales with mouse-to-hammer distance: 4 units or more gives full force.
         float forceLength = (inputPos - target.position).magnitude/4;
@@ -157,22 +156,22 @@ public class HammerMovement : MonoBehaviour
             forceLength = 1;
         }
         // Lower bound; with 400 and 180 the factor never drops under 0.45.
-        float temp = minForce / maxForce;
-        if(forceLength < temp)
+        float minForceLength = minForce / maxForce;
+        if(forceLength < minForceLength)
         {
-            forceLength = temp;
+            forceLength = minForceLength;
         }
         Vector2 posforce = maxForce * forceLength * offset.normalized;
 
-        Vector2 getPos = pos + vec * fixedDeltaTime;
+        Vector2 nextPos = pos + vec * Time.fixedDeltaTime;
         
-        Vector2 newOffset = (to - (getPos));
+        Vector2 newOffset = to - nextPos;
         // If next step would overshoot, damping is applied twice to brake.
         if (Vector2.Dot(offset.normalized, newOffset.normalized) < 0)
         {
-            posforce += resistFoce;
+            posforce += resistForce;
         }
-        force = posforce + resistFoce;
+        force = posforce + resistForce;
         // When nearly still and close, snap into place instead of oscillating.
         if(vec.magnitude < 0.2f && offset.magnitude < 0.2f)
         {
