@@ -51,11 +51,11 @@ public class GameManager : MonoBehaviour
         camera1.position = campos;
     }
 
-    public static void SaveLog(float xx,float yy)
+    public static void SaveLog(float x, float y)
     {
         PlayerPrefs.SetInt("Save", 1);
-        PlayerPrefs.SetFloat("X", xx);
-        PlayerPrefs.SetFloat("Y", yy);
+        PlayerPrefs.SetFloat("X", x);
+        PlayerPrefs.SetFloat("Y", y);
     }
 
     /// <summary>

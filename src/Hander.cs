@@ -9,18 +9,18 @@ public class Hander : MonoBehaviour
     /// Sprite is drawn from the hand point; width is doubled, apparently for a centered pivot, and
     /// never below minLengh.
     /// </summary>
-    public void SetPoint(Vector3 form, Vector3 to)
+    public void SetPoint(Vector3 from, Vector3 to)
     {
-        transform.position = form;
-        Vector3 lineAs = to - form;
-        float mm = (lineAs.magnitude + offset)*2;
-        if (mm < minLengh)
+        transform.position = from;
+        Vector3 line = to - from;
+        float width = (line.magnitude + offset)*2;
+        if (width < minLengh)
         {
-            mm = minLengh;
+            width = minLengh;
         }
-        sRender.size = new Vector2(mm , sRender.size.y);
+        sRender.size = new Vector2(width, sRender.size.y);
         // Rotates the sprite's right axis onto the hand-to-target line.
-        transform.rotation = Quaternion.FromToRotation(Vector2.right, lineAs);
+        transform.rotation = Quaternion.FromToRotation(Vector2.right, line);
 
     }
 }
