@@ -21,9 +21,9 @@ public class CameraFollow : MonoBehaviour
     /// </summary>
     public void Following()
     {
-        Vector2 poss = target.position;
+        Vector2 targetPos = target.position;
         Vector2 mypos = transform.position;
-        Vector2 off = poss - mypos;
+        Vector2 off = targetPos - mypos;
         if (off.magnitude > maxLenth)
         {
             off = off.normalized * maxLenth;
@@ -37,7 +37,7 @@ public class CameraFollow : MonoBehaviour
             off = off.normalized * 0.8f;
         }
         Vector2 move = off / maxLenth * maxSpeed * Time.deltaTime;
-        Vector2 posmoved = poss + move;
+        Vector2 posmoved = targetPos + move;
         // Z is forced to -10 so the camera stays in front of the 2D scene.
         transform.position = new Vector3(posmoved.x, posmoved.y, -10f);
     }

@@ -12,7 +12,7 @@ public class SkeletonMode : MonoBehaviour
     [Header("骨骼相对坐标")]
     public Vector2 skeltonMouse;
     public bool defaultFacingRight;
-    bool faceright;
+    bool faceRight;
 
 
     Bone target;
@@ -34,11 +34,11 @@ public class SkeletonMode : MonoBehaviour
         hander.gameObject.SetActive(false);
         if (defaultFacingRight)
         {
-            faceright = true;
+            faceRight = true;
         }
         else
         {
-            faceright = false;
+            faceRight = false;
         }
         // Intro plays once; on completion input is enabled and the stick is drawn by Hander.
         skeletonAnimation.AnimationState.SetAnimation(0, "animation3", false).Complete += (a) =>
@@ -52,12 +52,12 @@ public class SkeletonMode : MonoBehaviour
         {
             // Queued after the intro, choosing the loop that matches the initial facing.
             skeletonAnimation.AnimationState.AddAnimation(0, "animation", true, 0f).MixDuration = 0.2f;
-            faceright = true;
+            faceRight = true;
         }
         else
         {
             skeletonAnimation.AnimationState.AddAnimation(0, "animation2", true, 0f).MixDuration = 0.2f;
-            faceright = false;
+            faceRight = false;
         }
 
     }
@@ -80,17 +80,17 @@ public class SkeletonMode : MonoBehaviour
             // Aim converted to skeleton-local space so x sign gives the facing side.
             Vector3 vector = skeletonAnimation.transform.InverseTransformPoint(inputPos);
             // The ±0.1 dead zone keeps the facing from flipping back and forth near the centre.
-            if (vector.x > 0.1f && !faceright)
+            if (vector.x > 0.1f && !faceRight)
             {
 
                 skeletonAnimation.AnimationState.SetAnimation(0, "animation", true).MixDuration = 0.1f;
-                faceright = true;
+                faceRight = true;
             }
-            if (vector.x < -0.1f && faceright)
+            if (vector.x < -0.1f && faceRight)
             {
 
                 skeletonAnimation.AnimationState.SetAnimation(0, "animation2", true).MixDuration = 0.1f;
-                faceright = false;
+                faceRight = false;
             }
             skeltonMouse = vector;
             // IK target bone follows the aim in local space.

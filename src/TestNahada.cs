@@ -13,7 +13,7 @@ public class TestNahada : MonoBehaviour
     public GameObject target;
     Bone follow;
     public Camera main;
-    bool compelete;
+    bool complete;
 
     // Start is called before the first frame update
     void Start()
@@ -21,10 +21,10 @@ public class TestNahada : MonoBehaviour
 
         skeletonAnimation = GetComponent<SkeletonAnimation>();
 
-        TrackEntry temp = skeletonAnimation.AnimationState.SetAnimation(0, "animation3", false);
+        TrackEntry intro = skeletonAnimation.AnimationState.SetAnimation(0, "animation3", false);
         // Mix time 0 starts the intro with no blend.
-        temp.MixTime = 0;
-        temp.Complete += TestNahada_Complete;
+        intro.MixTime = 0;
+        intro.Complete += TestNahada_Complete;
         // The right-facing loop follows the intro, as right starts true.
         skeletonAnimation.AnimationState.AddAnimation(0, "animation", true, 0f);
 
@@ -36,7 +36,7 @@ public class TestNahada : MonoBehaviour
 
     private void TestNahada_Complete(TrackEntry trackEntry)
     {
-        compelete = true;
+        complete = true;
         Debug.Log("complete");
     }
 
@@ -50,7 +50,7 @@ public class TestNahada : MonoBehaviour
         // Following waits for the intro to complete, set by the Complete callback.
         if (target != null)
         {
-            if (compelete)
+            if (complete)
             {
                 target.transform.position = mouse;
                 Vector3 vector = skeletonAnimation.transform.InverseTransformPoint(mouse);
