@@ -4,34 +4,34 @@ public class PaimengVoice : MonoBehaviour
 {
 	private void Start()
 	{
-		base.InvokeRepeating("Check", 5f, 5f);
+		InvokeRepeating("Check", 5f, 5f);
 	}
 
 	private void Check()
 	{
-		if (this.active)
+		if (active)
 		{
 			return;
 		}
-		if ((this.target.position - base.transform.position).magnitude > 20f)
+		if ((target.position - transform.position).magnitude > 20f)
 		{
-			this.active = true;
+			active = true;
 		}
 	}
 
 	private void OnTriggerEnter2D(Collider2D collision)
 	{
-		if (this.active)
+		if (active)
 		{
 			// Wraps to the first clip after the last one; clips must not be empty.
-			if (this.count >= this.clips.Length)
+			if (count >= clips.Length)
 			{
-				this.count -= this.clips.Length;
+				count -= clips.Length;
 			}
-			this.aSour.PlayOneShot(this.clips[this.count]);
-			this.count++;
+			aSour.PlayOneShot(clips[count]);
+			count++;
 			// Stays silent until Check finds the target over 20 units away.
-			this.active = false;
+			active = false;
 		}
 	}
 
